@@ -63,6 +63,7 @@ namespace WiffReader
         public void OpenWiffFile(string fileName)
         {
             _wiffFilePath = fileName;
+            _experimentIndex = -1;
             _wiffFile = AnalystDataProviderFactory.CreateBatch(_wiffFilePath, _dataProvider);
             String[] samples = _wiffFile.GetSampleNames();
             int s = samples.Length;
@@ -191,9 +192,9 @@ namespace WiffReader
         public double[,] XicBySample(int sample, double massFrom, double massTo)
         {
 
-            Clearcore2.Data.XYData _tic = _msSamples[sample].GetTotalIonChromatogram();
-            double[] xData = _tic.GetActualXValues();
-            double[] yData = _tic.GetActualYValues();
+            Clearcore2.Data.ExtractedIonChromatogram _xic = _msSamples[sample].GetExtractedIonChromatogram(new ExtractedIonChromatogramSettings(massFrom, massTo));
+            double[] xData = _xic.GetActualXValues();
+            double[] yData = _xic.GetActualYValues();
             double[,] val = new double[2, xData.Length];
             for (int i = 0; i < xData.Length; i++)
             {

@@ -76,6 +76,22 @@ namespace Clearcore2.Data.DataAccess.SampleData
             return new XYData(xValues, yValues);
         }
 
+        // One point per cycle, as the TIC: every experiment's XIC summed.
+        public ExtractedIonChromatogram GetExtractedIonChromatogram(ExtractedIonChromatogramSettings settings)
+        {
+            double[] xValues = Experiments[0].GetExtractedIonChromatogram(settings).GetActualXValues();
+            double[] yValues = new double[xValues.Length];
+            foreach (MSExperiment experiment in Experiments)
+            {
+                double[] y = experiment.GetExtractedIonChromatogram(settings).GetActualYValues();
+                for (int i = 0; i < yValues.Length; i++)
+                {
+                    yValues[i] += y[i];
+                }
+            }
+            return new ExtractedIonChromatogram(xValues, yValues);
+        }
+
         public List<IDAPrecursorIonInfo> GetAllPrecursorIons()
         {
             List<IDAPrecursorIonInfo> precursors = new List<IDAPrecursorIonInfo>();

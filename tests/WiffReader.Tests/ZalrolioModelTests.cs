@@ -12,12 +12,15 @@ namespace WiffReader.Tests
     {
         private static readonly string DemoPath = Path.Combine(AppContext.BaseDirectory, "demo.wiff");
 
-        // Does what OpenWiffFile does after the licence check refuses its CreateBatch.
         private static ZalrolioModel Open()
         {
-            ZalrolioModel model = new ZalrolioModel();
+            return Open(new ZalrolioModel(), Batch.Load(DemoPath));
+        }
+
+        // Does what OpenWiffFile does after the licence check refuses its CreateBatch.
+        private static ZalrolioModel Open(ZalrolioModel model, Batch batch)
+        {
             Assert.Throws<LicenseException>(() => model.OpenWiffFile(DemoPath));
-            Batch batch = Batch.Load(DemoPath);
             typeof(ZalrolioModel).GetField("_wiffFile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(model, batch);
             model._msSamples = new MassSpectrometerSample[batch.GetSampleNames().Length];
             for (int i = 0; i < model._msSamples.Length; i++)
@@ -63,7 +66,12 @@ namespace WiffReader.Tests
         [Fact]
         public void SpectrumIndex()
         {
-            Assert.Equal(new double[,] { { 150, 250, 350 }, { 15, 5, 45 } }, Open().GetSpectrumIndex(0, 1, 1));
+            ZalrolioModel model = Open();
+            Assert.Equal(new double[,] { { 150, 250, 350 }, { 15, 5, 45 } }, model.GetSpectrumIndex(0, 1, 1));
+            Batch reordered = Batch.Load(DemoPath);
+            Array.Reverse(reordered.Samples[0].MassSpectrometerSample.Experiments);
+            Open(model, reordered);
+            Assert.Equal(new double[,] { { 100, 200, 300, 400, 500 }, { 5, 40, 10, 20, 60 } }, model.GetSpectrumIndex(0, 1, 1));
         }
 
         [Fact]
@@ -75,10 +83,10 @@ namespace WiffReader.Tests
         }
 
         [Fact]
-        public void XicBySampleIsTheTotalIonChromatogram()
+        public void XicBySampleSumsTheMassWindowOfEveryExperiment()
         {
             ZalrolioModel model = Open();
-            Assert.Equal(new double[,] { { 0.5, 1.0, 1.5 }, { 280, 200, 205 } }, model.XicBySample(0, 150, 350));
+            Assert.Equal(new double[,] { { 0.5, 1.0, 1.5 }, { 160, 115, 145 } }, model.XicBySample(0, 150, 350));
             Assert.Equal(new[] { 0.4, 1.4 }, model.GetRTRange(1));
         }
 
