@@ -59,27 +59,15 @@ namespace Clearcore2.Data.DataAccess.SampleData
             return Experiments[index];
         }
 
-        // One point per cycle: the RT of the first experiment's scan, the intensity of every experiment's scan.
         public XYData GetTotalIonChromatogram()
         {
-            Scan[] cycles = Experiments[0].Scans;
-            double[] xValues = new double[cycles.Length];
-            double[] yValues = new double[cycles.Length];
-            for (int i = 0; i < cycles.Length; i++)
-            {
-                xValues[i] = cycles[i].RetentionTime;
-                foreach (MSExperiment experiment in Experiments)
-                {
-                    yValues[i] += experiment.Scans[i].Intensity.Sum();
-                }
-            }
-            return new XYData(xValues, yValues);
+            return GetExtractedIonChromatogram(new ExtractedIonChromatogramSettings(double.MinValue, double.MaxValue));
         }
 
-        // One point per cycle, as the TIC: every experiment's XIC summed.
+        // One point per cycle: the RT of the first experiment's scan, every experiment's XIC summed.
         public ExtractedIonChromatogram GetExtractedIonChromatogram(ExtractedIonChromatogramSettings settings)
         {
-            double[] xValues = Experiments[0].GetExtractedIonChromatogram(settings).GetActualXValues();
+            double[] xValues = Experiments[0].Scans.Select(scan => scan.RetentionTime).ToArray();
             double[] yValues = new double[xValues.Length];
             foreach (MSExperiment experiment in Experiments)
             {
