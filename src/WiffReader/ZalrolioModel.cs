@@ -167,11 +167,11 @@ namespace WiffReader
             }
          
             ExtractedIonChromatogramSettings chromSettings = new ExtractedIonChromatogramSettings(massFrom, massTo);
-            Clearcore2.Data.ExtractedIonChromatogram _xic = _experiment.GetExtractedIonChromatogram(chromSettings);
+            Clearcore2.Data.ExtractedIonChromatogram xic = _experiment.GetExtractedIonChromatogram(chromSettings);
             
 
-            double[] xData = _xic.GetActualXValues();
-            double[] yData = _xic.GetActualYValues();
+            double[] xData = xic.GetActualXValues();
+            double[] yData = xic.GetActualYValues();
             double[,] val = new double[2, xData.Length];
             for (int i = 0; i < xData.Length; i++)
             {
@@ -192,9 +192,9 @@ namespace WiffReader
         public double[,] XicBySample(int sample, double massFrom, double massTo)
         {
 
-            Clearcore2.Data.ExtractedIonChromatogram _xic = _msSamples[sample].GetExtractedIonChromatogram(new ExtractedIonChromatogramSettings(massFrom, massTo));
-            double[] xData = _xic.GetActualXValues();
-            double[] yData = _xic.GetActualYValues();
+            Clearcore2.Data.ExtractedIonChromatogram xic = _msSamples[sample].GetExtractedIonChromatogram(new ExtractedIonChromatogramSettings(massFrom, massTo));
+            double[] xData = xic.GetActualXValues();
+            double[] yData = xic.GetActualYValues();
             double[,] val = new double[2, xData.Length];
             for (int i = 0; i < xData.Length; i++)
             {
@@ -208,8 +208,8 @@ namespace WiffReader
 
         public double[] GetRTRange(int sample)
         {
-            Clearcore2.Data.XYData _tic = _msSamples[sample].GetTotalIonChromatogram();
-            double[] v = _tic.GetActualXValues();
+            Clearcore2.Data.XYData tic = _msSamples[sample].GetTotalIonChromatogram();
+            double[] v = tic.GetActualXValues();
             double[] val = new double[2];
             val[0] = v[0];
             val[1] = v[v.Length - 1];
