@@ -291,15 +291,15 @@ namespace WiffReader
                 SelectExperiment(sample, experiment);
             }                                   
             
-            Clearcore2.Data.MassSpectrumInfo val = _experiment.GetMassSpectrumInfo(index);
+            Clearcore2.Data.MassSpectrumInfo info = _experiment.GetMassSpectrumInfo(index);
             Clearcore2.Data.MassSpectrum spectrum = _experiment.GetMassSpectrum(index);
 
             double[] res = new double[7];
-            res[0] = val.MSLevel;
-            res[1] = val.IsProductSpectrum ? val.ParentMZ : -1;
-            res[2] = val.CentroidMode ? 1 : 0;
-            res[3] = val.IsTOFData ? 1 : 0;
-            res[4] = val.IsProductSpectrum ? val.CollisionEnergy : -1;
+            res[0] = info.MSLevel;
+            res[1] = info.IsProductSpectrum ? info.ParentMZ : -1;
+            res[2] = info.CentroidMode ? 1 : 0;
+            res[3] = info.IsTOFData ? 1 : 0;
+            res[4] = info.IsProductSpectrum ? info.CollisionEnergy : -1;
             res[5] = spectrum.CalculatedMinimumXValue;
             res[6] = spectrum.CalculatedMaximumXValue;
             return res;
