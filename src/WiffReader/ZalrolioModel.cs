@@ -70,8 +70,7 @@ namespace WiffReader
             _msSamples = new MassSpectrometerSample[s]; //mass spec sample array
             for (int i = 0; i < s; i++)
             {
-                Sample s1 = _wiffFile.GetSample(i);
-                _msSamples[i] = s1.MassSpectrometerSample;
+                _msSamples[i] = _wiffFile.GetSample(i).MassSpectrometerSample;
             }
 
         }
@@ -309,8 +308,7 @@ namespace WiffReader
         {
 
             System.Collections.Generic.List<Clearcore2.Data.DataAccess.SampleData.IDAPrecursorIonInfo> precursors = _msSamples[sample].GetAllPrecursorIons();
-            int s = precursors.Count;
-            double[,] val = new double[5,s];
+            double[,] val = new double[5,precursors.Count];
             for (int i = 0; i < precursors.Count; i++) {
                 val[0,i] = precursors[i].Experiment;
                 val[1,i] = precursors[i].ScanNumber; 
